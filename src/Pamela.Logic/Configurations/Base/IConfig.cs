@@ -1,0 +1,8 @@
+namespace Pamela.Logic.Configurations.Base
+{
+    public interface IConfig
+    {
+        string GetInstalPathPath();
+        string GetTemplatesPath();
+    }
+}

@@ -1,0 +1,14 @@
+using Pamela.Logic.Configurations.Base;
+
+namespace Pamela.Logic.Configurations
+{
+    public static class Config
+    {
+        private static IConfig config = new FakeConfig();
+
+        public static string GetTemplatesPath()
+        {
+            return config.GetTemplatesPath();
+        }
+    }
+}
