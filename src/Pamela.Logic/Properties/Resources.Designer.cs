@@ -120,7 +120,7 @@ namespace Pamela.Logic.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;Compile Include=&quot;Repositories\{0}Repository.cs&quot; /&gt;.
+        ///   Looks up a localized string similar to &lt;Compile Include=&quot;Context\DatabaseContext.{0}.cs&quot; /&gt;.
         /// </summary>
         public static string DataCompileIncludeContext {
             get {
@@ -210,7 +210,7 @@ namespace Pamela.Logic.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;Compile Include=&quot;Services\Model\I{0}Service.cs&quot; /&gt;.
+        ///   Looks up a localized string similar to &lt;Compile Include=&quot;Interfaces\I{0}Service.cs&quot; /&gt;.
         /// </summary>
         public static string ServiceCompileIncludeInterfaces {
             get {
@@ -219,7 +219,7 @@ namespace Pamela.Logic.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to  &lt;Compile Include=&quot;Services\Model\{0}Service.cs&quot; /&gt;.
+        ///   Looks up a localized string similar to &lt;Compile Include=&quot;Services\{0}Service.cs&quot; /&gt;.
         /// </summary>
         public static string ServiceCompileIncludeServices {
             get {
@@ -228,7 +228,7 @@ namespace Pamela.Logic.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;Compile Include=&quot;Services\Model\{0}ServiceValidation.cs&quot; /&gt;.
+        ///   Looks up a localized string similar to &lt;Compile Include=&quot;Validations\{0}Validation.cs&quot; /&gt;.
         /// </summary>
         public static string ServiceCompileIncludeValidations {
             get {
@@ -264,7 +264,7 @@ namespace Pamela.Logic.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to // field generation.
+        ///   Looks up a localized string similar to // edit field generation.
         /// </summary>
         public static string ViewBagEdit {
             get {

@@ -6,6 +6,11 @@ namespace Pamela.Logic.Configurations
 {
     class FakeConfig : IConfig
     {
+        public string GetInstalPathPath()
+        {
+            return @"c:\users\admin\documents\visual studio 2013\templates\cytedex templates";
+        }
+
         public string GetTemplatesPath()
         {
             return @"c:\users\admin\documents\visual studio 2013\templates\cytedex templates\layered mvc";
