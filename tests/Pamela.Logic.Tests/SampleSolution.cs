@@ -1,12 +1,14 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Microsoft.Win32;
 
 using Pamela.Logic.Helpers;
 
 namespace Pamela.Logic.Tests
 {
-    // A fresh copy of examples/solution in a temporary folder, as the host hands it to the engine.
+    // A fresh copy of examples/solution in a temporary folder, as the host hands it to the engine,
+    // with the checkout recorded as the install folder, as the installer records it.
     public class SampleSolution : IDisposable
     {
         public static readonly string Checkout = FindCheckout();
@@ -16,6 +18,8 @@ namespace Pamela.Logic.Tests
 
         public SampleSolution(string model)
         {
+            Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\CyteDex", "InstallPath", Checkout);
+
             string folder = Path.Combine(Path.GetTempPath(), "pamela-" + Guid.NewGuid().ToString("N"));
             Copy(Path.Combine(Checkout, "examples", "solution"), folder);
 

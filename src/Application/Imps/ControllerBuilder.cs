@@ -46,7 +46,7 @@ namespace Pamela.Logic.Imps
             foreach (PropertyInfo prop in modelType.GetProperties())
             {
 
-                if (!prop.GetMethod.IsVirtual)
+                if (!prop.GetMethod.IsVirtual && !IsPrimaryKey(prop.Name))
                 {
                     if (prop.PropertyType.Name == "String")
                     {

@@ -19,9 +19,8 @@ namespace Pamela.Logic.ProjectFiles
         {
             for (int i = 0; i < lines.Count(); i++)
             {
-                if (lines[i].Contains(string.Format(Resources.ServiceCompileIncludeInterfaces, this.selectedModel)) ||
-                lines[i].Contains(string.Format(Resources.ServiceCompileIncludeServices, this.selectedModel)) ||
-                lines[i].Contains(string.Format(Resources.ServiceCompileIncludeValidations, this.selectedModel)))
+                if (lines[i].Contains(string.Format(Resources.DataCompileIncludeContext, this.selectedModel)) ||
+                lines[i].Contains(string.Format(Resources.DataCompileIncludeRepositories, this.selectedModel)))
                 {
                     return false;
                 }

@@ -4,7 +4,7 @@ namespace Pamela.Logic.Configurations
 {
     public static class Config
     {
-        private static IConfig config = new FakeConfig();
+        private static IConfig config = new RegistryConfig();
 
         public static string GetTemplatesPath()
         {
