@@ -30,6 +30,7 @@ namespace Pamela.Logic.Tests
 
         [Theory]
         [InlineData("Shop.App/Shop.App.csproj", @"<Content Include=""Views\Product\Edit.cshtml"" />")]
+        [InlineData("Shop.App/Shop.App.csproj", @"<Compile Include=""Controllers\ProductController.cs"" />")]
         [InlineData("Shop.Business/Shop.Business.csproj", @"<Compile Include=""Services\ProductService.cs"" />")]
         [InlineData("Shop.Data/Shop.Data.csproj", @"<Compile Include=""Context\DatabaseContext.Product.cs"" />")]
         public void RefusesModelThatAProjectFileRegisters(string projectFile, string line)

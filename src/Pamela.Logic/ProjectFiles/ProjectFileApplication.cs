@@ -19,7 +19,8 @@ namespace Pamela.Logic.ProjectFiles
         {
             for (int i = 0; i < lines.Count(); i++)
             {
-                if (lines[i].Contains(string.Format(Resources.ControllerContentIncludeAddChstml, this.selectedModel)) ||
+                if (lines[i].Contains(string.Format(Resources.ControllersCompileInclude, this.selectedModel)) ||
+                lines[i].Contains(string.Format(Resources.ControllerContentIncludeAddChstml, this.selectedModel)) ||
                 lines[i].Contains(string.Format(Resources.ControllerContentIncludeEditChstml, this.selectedModel)) ||
                 lines[i].Contains(string.Format(Resources.ControllerContentIncludeDeleteChstml, this.selectedModel)))
                 {
