@@ -53,8 +53,9 @@ namespace Pamela.Logic.Tests
             }
 
             Assert.Equal(1, solution.Count("Shop.App/Shop.App.csproj", @"<Compile Include=""Controllers\ProductController.cs"" />"));
-            Assert.Equal(1, solution.Count("Shop.App/Shop.App.csproj", @"<Content Include=""Views\Product\Add.cshtml"" />"));
-            Assert.Equal(1, solution.Count("Shop.App/Shop.App.csproj", @"<Content Include=""Views\Product\Edit.cshtml"" />"));
+            foreach (string view in new[] { "Index", "Add", "Edit" })
+                Assert.Equal(1, solution.Count("Shop.App/Shop.App.csproj", @"<Content Include=""Views\Product\" + view + @".cshtml"" />"));
+            Assert.Equal(0, solution.Count("Shop.App/Shop.App.csproj", @"Views\Product\Delete.cshtml"));
         }
 
         [Fact]

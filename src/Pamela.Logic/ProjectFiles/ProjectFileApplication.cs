@@ -22,7 +22,7 @@ namespace Pamela.Logic.ProjectFiles
                 if (lines[i].Contains(string.Format(Resources.ControllersCompileInclude, this.selectedModel)) ||
                 lines[i].Contains(string.Format(Resources.ControllerContentIncludeAddChstml, this.selectedModel)) ||
                 lines[i].Contains(string.Format(Resources.ControllerContentIncludeEditChstml, this.selectedModel)) ||
-                lines[i].Contains(string.Format(Resources.ControllerContentIncludeDeleteChstml, this.selectedModel)))
+                lines[i].Contains(string.Format(Resources.ControllerContentIncludeIndexChstml, this.selectedModel)))
                 {
                     return false;
                 }
@@ -53,7 +53,7 @@ namespace Pamela.Logic.ProjectFiles
                 {
                     lines.Insert(i, string.Format(Resources.ControllerContentIncludeAddChstml, this.selectedModel));
                     lines.Insert(i, string.Format(Resources.ControllerContentIncludeEditChstml, this.selectedModel));
-                    lines.Insert(i, string.Format(Resources.ControllerContentIncludeDeleteChstml, this.selectedModel)); 
+                    lines.Insert(i, string.Format(Resources.ControllerContentIncludeIndexChstml, this.selectedModel)); 
                     break;
                 }
             }

@@ -93,11 +93,11 @@ namespace Pamela.Logic.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;Content Include=&quot;Views\{0}\Delete.cshtml&quot; /&gt;.
+        ///   Looks up a localized string similar to &lt;Content Include=&quot;Views\{0}\Index.cshtml&quot; /&gt;.
         /// </summary>
-        public static string ControllerContentIncludeDeleteChstml {
+        public static string ControllerContentIncludeIndexChstml {
             get {
-                return ResourceManager.GetString("ControllerContentIncludeDeleteChstml", resourceCulture);
+                return ResourceManager.GetString("ControllerContentIncludeIndexChstml", resourceCulture);
             }
         }
         
