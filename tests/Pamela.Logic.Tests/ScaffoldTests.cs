@@ -1,6 +1,8 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 using Pamela.Logic.Exceptions;
@@ -112,6 +114,28 @@ namespace Pamela.Logic.Tests
                 new MvcScaffoldingEngine(solution.Shared, solution.Info).Build();
 
                 Assert.Equal("// written by hand", solution.Read("Shop.Business/Validations/ProductValidation.cs"));
+            }
+        }
+
+        [Fact]
+        public void FindsTheKeysInATurkishCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+            try
+            {
+                using (var solution = new SampleSolution("Product"))
+                {
+                    new MvcScaffoldingEngine(solution.Shared, solution.Info).Build();
+
+                    Assert.DoesNotContain("ProductId", solution.Read("Shop.Business/Services/ProductService.cs"));
+                    Assert.Contains("@Html.HiddenFor(m => m.ProductId)", solution.Read("Shop.App/Views/Product/Edit.cshtml"));
+                    Assert.Contains("@Html.DisplayFor(m => item.Category.CategoryName)", solution.Read("Shop.App/Views/Product/Index.cshtml"));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 

@@ -119,9 +119,9 @@ namespace Pamela.Logic.Imps
             foreach (var property in properties)
             {
                 if (!property.GetMethod.IsVirtual && // lazy loading
-                    property.Name.ToLower() != "id" && // propably primary key
-                    property.Name.ToLower() != ("id") && // propably primary key
-                    property.Name.ToLower() != (builderInfo.SelectedModel.ToLower() + "id")) // propably primary key
+                    property.Name.ToLowerInvariant() != "id" && // propably primary key
+                    property.Name.ToLowerInvariant() != ("id") && // propably primary key
+                    property.Name.ToLowerInvariant() != (builderInfo.SelectedModel.ToLowerInvariant() + "id")) // propably primary key
                 {
                     sb.Append("\t\t<div class=\"editor-label\">");
                     sb.Append("\r\n");
@@ -133,7 +133,7 @@ namespace Pamela.Logic.Imps
                     sb.Append("\r\n");
 
                     string sub = property.Name.Substring(property.Name.Length - 2);
-                    if (sub.ToLower() != "id")
+                    if (sub.ToLowerInvariant() != "id")
                     {
                         sb.Append("\t\t\t@Html.EditorFor(m => m." + property.Name + ")");
                     }
@@ -164,7 +164,7 @@ namespace Pamela.Logic.Imps
             {
                 if (!property.GetMethod.IsVirtual) // lazy loading
                 {
-                    if (property.Name.ToLower() == "id" || property.Name.ToLower() == (builderInfo.SelectedModel.ToLower() + "id"))
+                    if (property.Name.ToLowerInvariant() == "id" || property.Name.ToLowerInvariant() == (builderInfo.SelectedModel.ToLowerInvariant() + "id"))
                     {
                         sb.Append("\t\t@Html.HiddenFor(m => m." + property.Name + ")");
                         sb.Append("\r\n");
@@ -181,7 +181,7 @@ namespace Pamela.Logic.Imps
                         sb.Append("\r\n");
 
                         string sub = property.Name.Substring(property.Name.Length - 2);
-                        if (sub.ToLower() != "id")
+                        if (sub.ToLowerInvariant() != "id")
                         {
                             sb.Append("\t\t\t@Html.EditorFor(m => m." + property.Name + ")");
                         }

@@ -50,7 +50,7 @@ namespace Pamela.Logic.Imps
         protected string RemoveId(string name)
         {
             string lastTwoCharacters = name.Substring(name.Count() - 2);
-            if (lastTwoCharacters.ToLower() == "id")
+            if (lastTwoCharacters.ToLowerInvariant() == "id")
                 return name.Substring(0, name.Count() - 2);
 
             return name;
@@ -58,8 +58,8 @@ namespace Pamela.Logic.Imps
 
         protected bool IsPrimaryKey(string name)
         {
-            if (name.ToLower() == "id") return true;
-            if (name.ToLower() == (builderInfo.SelectedModel + "id").ToLower()) return true;
+            if (name.ToLowerInvariant() == "id") return true;
+            if (name.ToLowerInvariant() == (builderInfo.SelectedModel + "id").ToLowerInvariant()) return true;
             
             return false;
         }
@@ -68,7 +68,7 @@ namespace Pamela.Logic.Imps
         {
             if (IsPrimaryKey(name)) return false;
 
-            string lastTwoCharacters = name.ToLower().Substring(name.Count() - 2);
+            string lastTwoCharacters = name.ToLowerInvariant().Substring(name.Count() - 2);
             if (lastTwoCharacters == "id") return true;
 
             return false;
@@ -126,10 +126,10 @@ namespace Pamela.Logic.Imps
                     {
                         templateBuilder.Append(
                             string.Format("var {0}Service = new {1}Service();\r\n\t\t\t",
-                            prop.Name.ToLower(), prop.Name));
+                            prop.Name.ToLowerInvariant(), prop.Name));
                         templateBuilder.Append(
                             string.Format("ViewBag.{0}Id = new SelectList({0}Service.List(), \"{1}Id\", \"{1}Name\");",
-                            prop.Name.ToLower(), prop.Name));
+                            prop.Name.ToLowerInvariant(), prop.Name));
                     }
                 }
             }
@@ -151,10 +151,10 @@ namespace Pamela.Logic.Imps
                     {
                         templateBuilder.Append(
                             string.Format("var {0}Service = new {1}Service();\r\n\t\t\t\t",
-                            prop.Name.ToLower(), prop.Name));
+                            prop.Name.ToLowerInvariant(), prop.Name));
                         templateBuilder.Append(
                             string.Format("ViewBag.{0}Id = new SelectList({0}Service.List(), \"{1}Id\", \"{1}Name\", model.{1}Id);",
-                            prop.Name.ToLower(), prop.Name));
+                            prop.Name.ToLowerInvariant(), prop.Name));
                     }
                 }
             }
