@@ -118,6 +118,19 @@ namespace Pamela.Logic.Tests
         }
 
         [Fact]
+        public void ScaffoldsOneLetterProperties()
+        {
+            using (var solution = new SampleSolution("Store"))
+            {
+                new MvcScaffoldingEngine(solution.Shared, solution.Info).Build();
+
+                Assert.Contains("@Html.DisplayFor(m => item.X)", solution.Read("Shop.App/Views/Store/Index.cshtml"));
+                Assert.Contains("@Html.EditorFor(m => m.X)", solution.Read("Shop.App/Views/Store/Add.cshtml"));
+                Assert.Contains("@Html.EditorFor(m => m.X)", solution.Read("Shop.App/Views/Store/Edit.cshtml"));
+            }
+        }
+
+        [Fact]
         public void FindsTheKeysInATurkishCulture()
         {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;

@@ -132,8 +132,7 @@ namespace Pamela.Logic.Imps
                     sb.Append("\t\t<div class=\"editor-field\">");
                     sb.Append("\r\n");
 
-                    string sub = property.Name.Substring(property.Name.Length - 2);
-                    if (sub.ToLowerInvariant() != "id")
+                    if (!property.Name.EndsWith("id", StringComparison.OrdinalIgnoreCase))
                     {
                         sb.Append("\t\t\t@Html.EditorFor(m => m." + property.Name + ")");
                     }
@@ -180,8 +179,7 @@ namespace Pamela.Logic.Imps
                         sb.Append("\t\t<div class=\"editor-field\">");
                         sb.Append("\r\n");
 
-                        string sub = property.Name.Substring(property.Name.Length - 2);
-                        if (sub.ToLowerInvariant() != "id")
+                        if (!property.Name.EndsWith("id", StringComparison.OrdinalIgnoreCase))
                         {
                             sb.Append("\t\t\t@Html.EditorFor(m => m." + property.Name + ")");
                         }

@@ -68,8 +68,7 @@ namespace Pamela.Logic.Imps
         {
             if (IsPrimaryKey(name)) return false;
 
-            string lastTwoCharacters = name.ToLowerInvariant().Substring(name.Count() - 2);
-            if (lastTwoCharacters == "id") return true;
+            if (name.EndsWith("id", StringComparison.OrdinalIgnoreCase)) return true;
 
             return false;
         }
