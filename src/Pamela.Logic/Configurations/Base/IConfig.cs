@@ -2,7 +2,7 @@ namespace Pamela.Logic.Configurations.Base
 {
     public interface IConfig
     {
-        string GetInstalPathPath();
+        string GetInstallPath();
         string GetTemplatesPath();
     }
 }

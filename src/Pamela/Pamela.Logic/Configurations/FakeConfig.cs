@@ -6,7 +6,7 @@ namespace Pamela.Logic.Configurations
 {
     class FakeConfig : IConfig
     {
-        public string GetInstalPathPath()
+        public string GetInstallPath()
         {
             return @"c:\users\admin\documents\visual studio 2013\templates\cytedex templates";
         }

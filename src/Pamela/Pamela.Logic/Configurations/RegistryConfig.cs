@@ -7,7 +7,7 @@ namespace Pamela.Logic.Configurations
 {
     internal class RegistryConfig : IConfig
     {
-        public string GetInstalPathPath()
+        public string GetInstallPath()
         {
             string result = 
                 (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\CyteDex\", 
@@ -18,7 +18,7 @@ namespace Pamela.Logic.Configurations
 
         public string GetTemplatesPath()
         {
-            string result = GetInstalPathPath();
+            string result = GetInstallPath();
             return String.Format("{0}\\pamela\\templates", result);
         }
     }
