@@ -20,9 +20,9 @@ namespace Pamela.Logic.ProjectFiles
             for (int i = 0; i < lines.Count(); i++)
             {
                 if (lines[i].Contains(string.Format(Resources.ControllersCompileInclude, this.selectedModel)) ||
-                lines[i].Contains(string.Format(Resources.ControllerContentIncludeAddChstml, this.selectedModel)) ||
-                lines[i].Contains(string.Format(Resources.ControllerContentIncludeEditChstml, this.selectedModel)) ||
-                lines[i].Contains(string.Format(Resources.ControllerContentIncludeIndexChstml, this.selectedModel)))
+                lines[i].Contains(string.Format(Resources.ControllerContentIncludeAddCshtml, this.selectedModel)) ||
+                lines[i].Contains(string.Format(Resources.ControllerContentIncludeEditCshtml, this.selectedModel)) ||
+                lines[i].Contains(string.Format(Resources.ControllerContentIncludeIndexCshtml, this.selectedModel)))
                 {
                     return false;
                 }
@@ -51,9 +51,9 @@ namespace Pamela.Logic.ProjectFiles
             {
                 if (lines[i].Contains(Resources.ContainsContentInclude))
                 {
-                    lines.Insert(i, string.Format(Resources.ControllerContentIncludeAddChstml, this.selectedModel));
-                    lines.Insert(i, string.Format(Resources.ControllerContentIncludeEditChstml, this.selectedModel));
-                    lines.Insert(i, string.Format(Resources.ControllerContentIncludeIndexChstml, this.selectedModel)); 
+                    lines.Insert(i, string.Format(Resources.ControllerContentIncludeAddCshtml, this.selectedModel));
+                    lines.Insert(i, string.Format(Resources.ControllerContentIncludeEditCshtml, this.selectedModel));
+                    lines.Insert(i, string.Format(Resources.ControllerContentIncludeIndexCshtml, this.selectedModel)); 
                     break;
                 }
             }

@@ -86,27 +86,27 @@ namespace Pamela.Logic.Properties {
         /// <summary>
         ///   Looks up a localized string similar to &lt;Content Include=&quot;Views\{0}\Add.cshtml&quot; /&gt;.
         /// </summary>
-        public static string ControllerContentIncludeAddChstml {
+        public static string ControllerContentIncludeAddCshtml {
             get {
-                return ResourceManager.GetString("ControllerContentIncludeAddChstml", resourceCulture);
+                return ResourceManager.GetString("ControllerContentIncludeAddCshtml", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to &lt;Content Include=&quot;Views\{0}\Index.cshtml&quot; /&gt;.
         /// </summary>
-        public static string ControllerContentIncludeIndexChstml {
+        public static string ControllerContentIncludeIndexCshtml {
             get {
-                return ResourceManager.GetString("ControllerContentIncludeIndexChstml", resourceCulture);
+                return ResourceManager.GetString("ControllerContentIncludeIndexCshtml", resourceCulture);
             }
         }
         
         /// <summary>
         ///   Looks up a localized string similar to &lt;Content Include=&quot;Views\{0}\Edit.cshtml&quot; /&gt;.
         /// </summary>
-        public static string ControllerContentIncludeEditChstml {
+        public static string ControllerContentIncludeEditCshtml {
             get {
-                return ResourceManager.GetString("ControllerContentIncludeEditChstml", resourceCulture);
+                return ResourceManager.GetString("ControllerContentIncludeEditCshtml", resourceCulture);
             }
         }
         
