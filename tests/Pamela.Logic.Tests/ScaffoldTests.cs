@@ -131,6 +131,20 @@ namespace Pamela.Logic.Tests
         }
 
         [Fact]
+        public void ScaffoldsAModelNamedValidationSomething()
+        {
+            using (var solution = new SampleSolution("ValidationRule"))
+            {
+                new MvcScaffoldingEngine(solution.Shared, solution.Info).Build();
+
+                string service = solution.Read("Shop.Business/Services/ValidationRuleService.cs");
+                Assert.Contains("public class ValidationRuleService : IValidationRuleService", service);
+                Assert.Contains(@"rules.Add(""Name"", ""Name field is required"");", service);
+                Assert.Contains("public class ValidationRuleValidator", solution.Read("Shop.Business/Validations/ValidationRuleValidation.cs"));
+            }
+        }
+
+        [Fact]
         public void FindsTheKeysInATurkishCulture()
         {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;

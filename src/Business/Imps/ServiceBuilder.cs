@@ -23,13 +23,13 @@ namespace Pamela.Logic.Imps
                 {
                     string line = sr.ReadLine();
 
+                    line = line.Replace(Resources.Validation, GenerateValidationCode());
                     line = line.Replace(Resources.NamespaceBal, builderInfo.BusinessLayerNamespace);
                     line = line.Replace(Resources.NamespaceDal, builderInfo.DataLayerNamespace);
                     line = line.Replace(Resources.Namespace, builderInfo.RootNamespace);
                     line = line.Replace(Resources.SelectedModel, builderInfo.SelectedModel);
                     line = line.Replace(Resources.Entity, pluralizationService.Pluralize(builderInfo.SelectedModel));
                     line = line.Replace(Resources.Context, builderInfo.DatabaseContext);
-                    line = line.Replace(Resources.Validation, GenerateValidationCode());
 
                     sw.WriteLine(line);
                 }
